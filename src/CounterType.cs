@@ -1,0 +1,5 @@
+public enum CounterType {
+	Money,
+	Crystals,
+	Xp
+}
