@@ -5,7 +5,7 @@ public class GameManager : MonoBehaviour {
 
 	[Header("Game Parameters")]
 	public int ScoresOnCurrentLevel;
-	public int scores;
+	public int scores { get { return SavingsManager.Scores; } }
 	public int crystals;
 	public int xp;
 

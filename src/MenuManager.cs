@@ -177,9 +177,11 @@ public class MenuManager : MonoBehaviour {
 			   imageSoundButton.sprite = soundDisabled;
 			   soundSlider.value = 0f;
 			  }
+		cameraAudioListener.enabled = b;
 	}
 
 	void Awake() {
+		PlayerPrefsLoad();
 	}
 	
 	public void SaveSoundValue() {

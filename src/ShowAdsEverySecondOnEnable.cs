@@ -10,6 +10,7 @@ public class ShowAdsEverySecondOnEnable : MonoBehaviour
 		adsCounter++;
 		if(adsCounter % 3 == 0) //every third
 		{
+			GBNHZshow.Instance.Show();
 		}
 	}
 }

@@ -16,9 +16,11 @@ public class StationActivator2 : MonoBehaviour {
 				Control.Instance.spawnp = false;
 				Control.Stantion = false;
 				Control.Instance.CloseDoor();
+				Control.Instance.DeactivateStation();
 			} else {
                 if(!nextStationActivator) {
                     station.Activate();
+                    Control.Stantion = true;
                     Control.Instance.StationActive ();
 				} else if (nextStationActivator) {
 					// Only records the upcoming station; it is activated later by another trigger.

@@ -29,6 +29,10 @@ public class TrafficManager : MonoBehaviour {
 		cars = new List<GameObject> ();
 	}
 
+	void Start () {
+		CreateTraffic();
+	}
+
 	public void CreateTraffic (bool isReverse = false) {
 
 		GameObject car = null;

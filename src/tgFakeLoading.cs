@@ -14,6 +14,6 @@ timer = 0;
 
 void Update (){
 	timer += Time.deltaTime;
-	if(timer > fakeLoadingTime) Application.LoadLevel("MainMenu");
+	if(timer > fakeLoadingTime) Application.LoadLevel("Menu");
 }
 }

@@ -17,7 +17,7 @@ public class trainCar : MonoBehaviour {
 	public AudioSource audiost;
 	private int timesnd;
 	private bool sndbrk;
-	private bool playsndst;
+	private bool playsndst = true;
 	public float enginepower;
 	public float acceleration;
 	public float capacity;
