@@ -25,15 +25,15 @@ public class Train : MonoBehaviour {
 	public trainCar trainCar;
 
 	private Vector3 lastPosition;
-
-	void Start () {
-		lastPosition = trainCar.transform.position;
-	}
+	private bool measuring;
 
 	void FixedUpdate () {
 		Vector3 position = trainCar.transform.position;
-		// Units per second, times 3.6.
-		speed = (position - lastPosition).magnitude / Time.fixedDeltaTime * 3.6f;
+		// Units per second, times 3.6, from the second step on, once the engine stands on the route.
+		if (measuring) {
+			speed = (position - lastPosition).magnitude / Time.fixedDeltaTime * 3.6f;
+		}
+		measuring = true;
 		lastPosition = position;
 		Control.control.Speed.text = ((int)speed).ToString();
 		// A step of the engine is enginepower * (speedLerpN + 2.5), so this makes the next step

@@ -31,6 +31,10 @@ namespace UnityEngine {
 			return g;
 		}
 
+		/// <summary>Every object of the scene, active or not, in the order they were made.</summary>
+		public static GameObject[] Objects() { return all.Where(g => g.activeInHierarchy || !Root(g).prefab).ToArray(); }
+		static GameObject Root(GameObject g) { return g.transform.parent == null ? g : Root(g.transform.parent.gameObject); }
+
 		/// <summary>One frame: Start, FixedUpdate, trigger contacts, Update, then destroys and a scene load.</summary>
 		public static void Step() {
 			Time.frameCount++;

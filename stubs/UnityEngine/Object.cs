@@ -78,6 +78,10 @@ namespace UnityEngine {
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
+		public Component GetComponent(Type type) {
+			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+			return null;
+		}
 		public T GetComponent<T>() {
 			foreach (Component c in components) if (c is T t && !c.destroyed) return t;
 			return default(T);
