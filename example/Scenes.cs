@@ -324,7 +324,7 @@ public static class Scenes {
 			Activator(station, "Leave", 60, true, false);
 		}
 		Object.Instantiate(stations);
-		respawn again = Obj("Respawn", null, 8, 100).AddComponent<respawn>();
+		respawn again = Obj("Respawn", null, 0, 400).AddComponent<respawn>();
 		Trigger(again.gameObject, 2);
 		again.prefab = stations;
 
