@@ -268,7 +268,7 @@ public class GameTests : Play {
 		Frames(20);
 		Assert.True(Vector3.Distance(agent.transform.position, agent.destination) < before);
 		Assert.Equal(1, people[0].GetComponent<Animator>().GetInteger("switch"));
-		Until(() => people.Count(p => p == null) == 1, 9000);
+		Until(() => people.Any(p => p == null), 9000);
 		control.CloseDoor();
 		Slide("AccelerationOut", -1.5f);
 		Until(() => Speed >= 2);

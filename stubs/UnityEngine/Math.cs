@@ -62,16 +62,7 @@ namespace UnityEngine {
 
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
-		public static Quaternion AngleAxis(float degrees, Vector3 axis) {
-			float half = degrees * Mathf.Deg2Rad / 2;
-			Vector3 a = axis.normalized * (float)Math.Sin(half);
-			return new Quaternion(a.x, a.y, a.z, (float)Math.Cos(half));
-		}
-		// Unity turns round z, then x, then y.
-		public static Quaternion Euler(float x, float y, float z) {
-			return AngleAxis(y, Vector3.up) * AngleAxis(x, new Vector3(1, 0, 0)) * AngleAxis(z, Vector3.forward);
-		}
-
+		// Unity's order: turned round z, then x, then y.
 		public Vector3 eulerAngles {
 			get {
 				Vector3 f = this * Vector3.forward, u = this * Vector3.up, r = this * new Vector3(1, 0, 0);
@@ -125,7 +116,7 @@ namespace UnityEngine {
 	}
 
 	public static class Mathf {
-		public const float Deg2Rad = (float)(Math.PI / 180), Rad2Deg = (float)(180 / Math.PI);
+		public const float Rad2Deg = (float)(180 / Math.PI);
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp(t, 0, 1); }
 		public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
@@ -134,8 +125,7 @@ namespace UnityEngine {
 	}
 
 	public static class Random {
-		static System.Random generator = new System.Random();
-		public static void InitState(int seed) { generator = new System.Random(seed); }
+		static readonly System.Random generator = new System.Random();
 		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)generator.NextDouble() * (max - min); }
 	}

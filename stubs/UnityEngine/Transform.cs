@@ -20,7 +20,6 @@ namespace UnityEngine {
 			set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
 		public void SetParent(Transform newParent, bool worldPositionStays = true) {
