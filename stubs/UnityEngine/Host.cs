@@ -32,7 +32,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>Every object of the scene, active or not, in the order they were made.</summary>
-		public static GameObject[] Objects() { return all.Where(g => g.activeInHierarchy || !Root(g).prefab).ToArray(); }
+		public static GameObject[] Objects() { return all.Where(g => !Root(g).prefab).ToArray(); }
 		static GameObject Root(GameObject g) { return g.transform.parent == null ? g : Root(g.transform.parent.gameObject); }
 
 		/// <summary>One frame: Start, FixedUpdate, trigger contacts, Update, then destroys and a scene load.</summary>
@@ -178,7 +178,7 @@ namespace UnityEngine {
 			} finally {
 				suspended--;
 			}
-			if (root.activeInHierarchy) Activate(root);
+			Activate(root);
 			return (Object)map[original];
 		}
 
