@@ -22,8 +22,7 @@ public class GameTests : Play {
 
 	[Fact]
 	public void TheEngineShowsItsModelAndTheBoughtCarriagesChainBehindIt() {
-		PlayerPrefs.SetInt("Train0owned", 1);
-		PlayerPrefs.SetInt("Train0carriages", 1);
+		SaveFirstTrain(1);
 		PlayerPrefs.SetInt("Train0capacity0", 2);
 		StartGame();
 		Frames(10);
@@ -42,8 +41,7 @@ public class GameTests : Play {
 
 	[Fact]
 	public void OnlyCarsOneToThreeAddCapacity() {
-		PlayerPrefs.SetInt("Train0owned", 1);
-		PlayerPrefs.SetInt("Train0carriages", 3);
+		SaveFirstTrain(3);
 		PlayerPrefs.SetInt("Train0capacity1", 1);
 		StartGame();
 		Frames(20);

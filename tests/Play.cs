@@ -49,6 +49,12 @@ public abstract class Play {
 		Assert.Equal("Game", Application.loadedLevelName);
 	}
 
+	// The first train as saved by the garage: owned, with this many carriages.
+	protected static void SaveFirstTrain(int carriages) {
+		PlayerPrefs.SetInt("Train0owned", 1);
+		PlayerPrefs.SetInt("Train0carriages", carriages);
+	}
+
 	protected static T Find<T>() where T : UnityEngine.Object {
 		return UnityEngine.Object.FindObjectOfType<T>();
 	}

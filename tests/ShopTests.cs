@@ -58,9 +58,8 @@ public class ShopTests : Play {
 
 	[Fact]
 	public void AnUpgradeEndsAtItsMaxLevelAndNeedsTheWholeCost() {
-		PlayerPrefs.SetInt("Train0owned", 1);
+		SaveFirstTrain(1);
 		PlayerPrefs.SetInt("Train0engine", 5);
-		PlayerPrefs.SetInt("Train0carriages", 1);
 		SavingsManager.Scores = 150;
 		ShopManager shop = OpenGarage();
 		Assert.False(Named("UpgradeEngine").activeSelf);
@@ -72,8 +71,7 @@ public class ShopTests : Play {
 
 	[Fact]
 	public void CapacityCostsMoreWithEachLevelAndEndsPastSeven() {
-		PlayerPrefs.SetInt("Train0owned", 1);
-		PlayerPrefs.SetInt("Train0carriages", 1);
+		SaveFirstTrain(1);
 		PlayerPrefs.SetInt("Train0capacity0", 2);
 		SavingsManager.Scores = 250;
 		ShopManager shop = OpenGarage();
