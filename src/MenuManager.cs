@@ -88,7 +88,7 @@ public class MenuManager : MonoBehaviour {
 		PlayerPrefs.SetInt("levelMax", LevelMax);
 		//Если уровни еще ни разу не проходили, то грузим все настройки при первом входе
 		if (!PlayerPrefs.HasKey("sound")) {
-			PlayerPrefs.SetInt("sound", 1);
+			PlayerPrefs.SetFloat("sound", 1f);
 		}
 		if (!PlayerPrefs.HasKey("scores")) {
 			PlayerPrefs.SetInt("scores", 0);

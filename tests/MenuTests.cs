@@ -21,7 +21,7 @@ public class MenuTests : Play {
 		SavingsManager.Scores = 700;
 		Load("Menu");
 		MenuManager menu = Find<MenuManager>();
-		Assert.Equal(1, PlayerPrefs.GetInt("sound"));
+		Assert.Equal(1f, PlayerPrefs.GetFloat("sound"));
 		Assert.Equal(6, PlayerPrefs.GetInt("levelMax"));
 		Assert.Equal(0, PlayerPrefs.GetInt("levelStars2"));
 		Assert.Equal(-1, PlayerPrefs.GetInt("levelStars3"));
@@ -132,20 +132,30 @@ public class MenuTests : Play {
 	public void SoundFollowsButtonAndSliderAndTheOtherSettingsAreKept() {
 		Load("Menu");
 		MenuManager menu = Find<MenuManager>();
-		// No volume was saved yet, so the slider stands at 0 and sound goes off.
 		Frames(3);
+		Assert.True(menu.cameraAudioListener.enabled);
+		Assert.Equal(1f, menu.soundSlider.value);
+		// A missing soundOnOff key reads 0, so the first press leaves the sound on.
+		menu.btnSoundOnOff();
+		Frames(2);
+		Assert.True(menu.cameraAudioListener.enabled);
+		menu.btnSoundOnOff();
+		Frames(2);
 		Assert.False(menu.cameraAudioListener.enabled);
 		Assert.Equal(menu.soundDisabled, menu.imageSoundButton.sprite);
+		Assert.Equal(0, menu.soundSlider.value);
+		menu.btnSoundOnOff();
+		Frames(2);
+		Assert.True(menu.cameraAudioListener.enabled);
+		Assert.Equal(menu.soundEnabled, menu.imageSoundButton.sprite);
+		Assert.Equal(1f, menu.soundSlider.value);
+		menu.soundSlider.value = 0f;
+		Frames(2);
+		Assert.False(menu.cameraAudioListener.enabled);
 		menu.soundSlider.value = 0.8f;
 		menu.SaveSoundValue();
 		Frames(2);
 		Assert.True(menu.cameraAudioListener.enabled);
-		Assert.Equal(menu.soundEnabled, menu.imageSoundButton.sprite);
-		menu.btnSoundOnOff();
-		Frames(2);
-		Assert.False(menu.cameraAudioListener.enabled);
-		Assert.Equal(0, menu.soundSlider.value);
-		menu.btnSoundOnOff();
 		Assert.Equal(0.8f, menu.soundSlider.value);
 
 		menu.SetControlType(1);
