@@ -188,10 +188,10 @@ public class Control : MonoBehaviour {
 
 		TrainParams tp=new TrainParams();
 		SavingsManager.ReadTrainInfo(SavingsManager.CurrentTrain, ref tp);
-		enginepower=0.08f+tp.maxSpeed.currentLevel/80;
-		accelerationD=0.01f+tp.engine.currentLevel/250;
-		breaker=0.4f+tp.brakes.currentLevel/20;
-		breackpower=0.01f+tp.brakes.currentLevel/250;
+		enginepower=0.08f+tp.maxSpeed.currentLevel/80f;
+		accelerationD=0.01f+tp.engine.currentLevel/250f;
+		breaker=0.4f+tp.brakes.currentLevel/20f;
+		breackpower=0.01f+tp.brakes.currentLevel/250f;
 		
         forward=true;
 		Stantion = false;

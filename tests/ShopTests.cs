@@ -57,6 +57,17 @@ public class ShopTests : Play {
 	}
 
 	[Fact]
+	public void ABoughtMaxSpeedLevelRaisesTheEnginePowerOfTheDrive() {
+		SavingsManager.Scores = 5000;
+		ShopManager shop = OpenGarage();
+		shop.btnUpgrade(2);
+		shop.btnUpgrade(2);
+		Find<MenuManager>().btnLevel(1);
+		Frames(2);
+		Assert.Equal(0.08f + 2 / 80f, Control.control.enginepower, 5);
+	}
+
+	[Fact]
 	public void AnUpgradeEndsAtItsMaxLevelAndNeedsTheWholeCost() {
 		SaveFirstTrain(1);
 		PlayerPrefs.SetInt("Train0engine", 5);
