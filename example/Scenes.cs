@@ -268,13 +268,12 @@ public static class Scenes {
 		for (int i = 0; i < 5; i++) {
 			if (i > 0) {
 				trainCar car = NewCar("Car" + i, train, i, 3, -3);
-				// The last car follows the link of the one carriage that every train starts with.
-				car.target = i < 4 ? previous : links[1];
+				car.target = previous;
 				cars[i] = previous = car.gameObject;
 			}
 			trainCar link = NewCar("Link" + i, train, i + 1, 0, 0);
 			link.IsBonusTrain = true;
-			link.target = i < 4 ? previous : cars[4];
+			link.target = previous;
 			links[i] = previous = link.gameObject;
 		}
 		engine.bonustranform = links[0];

@@ -139,6 +139,7 @@ public class trainCar : MonoBehaviour {
 						}
 						else{
 							if(indexer == Global.train[Global.TrainSelect].vagoncount){
+								InitScript.Instance.Trains[4].GetComponent<trainCar>().target = gameObject;
 								InitScript.Instance.InitNextTrain(4);
 							}
 							else end = true;

@@ -49,6 +49,21 @@ public class GameTests : Play {
 		Assert.Equal(20 + 10 + 13 + 10, Train.Instance.Capacity);
 	}
 
+	// The last car trails the newest carriage, whose end it was placed at.
+	[Theory]
+	[InlineData(1)]
+	[InlineData(3)]
+	public void TheLastCarTrailsTheLastBoughtCarriage(int carriages) {
+		SaveFirstTrain(carriages);
+		Drive(1f);
+		Frames(600);
+		string[] chain = { "Engine", "Car1", "Car2", "Car3" };
+		Vector3 before = Named(chain[carriages - 1]).transform.position, last = Named(chain[carriages]).transform.position;
+		float spacing = Vector3.Distance(before, last);
+		Assert.InRange(Vector3.Distance(last, Named("Car4").transform.position), spacing - 0.01f, spacing + 0.01f);
+		Assert.True(Named("Car4").transform.position.z < last.z);
+	}
+
 	[Fact]
 	public void TheSlidersDriveTheTrainAlongItsRouteWithTheCarsBehind() {
 		Control control = Drive(1f);
