@@ -432,12 +432,12 @@ public class Control : MonoBehaviour {
         }
 
 		// Music plays only while the train is below speed 1 or the game is paused. It stops once
-		// the train moves.
+		// the train reaches speed 1.
 		if(!Pause && Train.Instance.speed<1 && music.isPlaying==false)
 		{
 			music.Play();
 		}
-		else  if(!Pause && Train.Instance.speed>0 && music.isPlaying==true)
+		else  if(!Pause && Train.Instance.speed>=1 && music.isPlaying==true)
 		{
 			music.Stop();
 		}else if(Pause==true && music.isPlaying==false)

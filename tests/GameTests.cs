@@ -87,6 +87,17 @@ public class GameTests : Play {
 	}
 
 	[Fact]
+	public void TheMusicKeepsPlayingWhileTheTrainCrawlsAndStopsWhenItMoves() {
+		Control control = Drive(2.5f);
+		Train.Instance.speedmax = 0.5f;
+		Until(() => Speed > 0);
+		for (int i = 0; i < 50; i++, Frames(1)) Assert.True(control.music.isPlaying);
+		Train.Instance.speedmax = 300;
+		Until(() => Speed > 1);
+		Assert.False(control.music.isPlaying);
+	}
+
+	[Fact]
 	public void AtAStationTheDoorsOpenPassengersLeaveAndLeavingRestoresTheCamera() {
 		SavingsManager.Scores = 5000;
 		Control control = Drive(-1.5f);
