@@ -237,9 +237,7 @@ public class ShopManager : MonoBehaviour {
             infoCapacityText[i].text = (10 + curTrainParams.carriagesCapacity[i] * 3).ToString();
             // The button hides once the level passes 7, so 8 is the highest level bought through
             // the shop.
-            if(curTrainParams.carriagesCapacity[i] > 7) {
-                buyCapacityButtons[i].SetActive(false);
-            }
+            buyCapacityButtons[i].SetActive(curTrainParams.carriagesCapacity[i] <= 7);
         }
         #endregion carriages
 

@@ -84,6 +84,8 @@ public class ShopTests : Play {
 	public void CapacityCostsMoreWithEachLevelAndEndsPastSeven() {
 		SaveFirstTrain(1);
 		PlayerPrefs.SetInt("Train0capacity0", 2);
+		PlayerPrefs.SetInt("Train1owned", 1);
+		PlayerPrefs.SetInt("Train1carriages", 1);
 		SavingsManager.Scores = 250;
 		ShopManager shop = OpenGarage();
 		Assert.Equal("200", TextOf("CapacityCost0"));
@@ -98,6 +100,8 @@ public class ShopTests : Play {
 		shop.btnNextTrain();
 		shop.btnPrevTrain();
 		Assert.False(Named("BuyCapacity0").activeSelf);
+		shop.btnNextTrain();
+		Assert.True(Named("BuyCapacity0").activeSelf);
 	}
 
 	static TrainSelect OpenTrainSelect() {
