@@ -743,11 +743,13 @@ public class Control : MonoBehaviour {
             snd1.clip = doorclose;
             snd1.Play();
             openDoor.sprite = sprite_open;
-            opedDoorsInCabin.SetActive(false);
-            closeDoorsInCabin.SetActive(true);
+            opedDoorsInCabin.SetActive(true);
+            closeDoorsInCabin.SetActive(false);
             snd.clip = sound_door;
             snd.Play();
             Butt_door = false;
+			BreackSliderOUT.gameObject.SetActive(true);
+			AccelerationSliderOUT.gameObject.SetActive(true);
             cabinOut.SetActive(false);
         }
         openDoor.enabled = false;
