@@ -77,10 +77,10 @@ public class trainCar : MonoBehaviour {
 	/// car.
 	/// </summary>
 	public void InitNewTrain(){
+		myTr = transform;
 		if(!bot){
 			i = 1;
 			tc = this;
-			myTr = transform;
 			if(MainEngine){
 				for (int x = 0; x < trains.Length; x++){
 					if(x == Global.TrainSelect){
