@@ -195,13 +195,13 @@ public class trainCar : MonoBehaviour {
 				timesnd--;
 				// Advances to the next waypoint once within 2 units; after the last one the index
 				// wraps to 0.
-				if(i < path.Length - 1)
+				if(i < path.Length)
 				{
 					disctance = (transform.position - path[i].position).magnitude;
 					transform.rotation = Quaternion.Slerp(transform.rotation, path[i].rotation, Time.deltaTime * 2f);
 					if(disctance < 2) i++;
 				}
-				else
+				if(i == path.Length)
 				{
 					i=0;
 				}
