@@ -367,12 +367,6 @@ public class Control : MonoBehaviour {
 
 		SavingsManager.Scores=score;
 		control.scoreText.text = "Score: "+ score;
-
-        string curscene = Application.loadedLevelName;
-
-        
-
-
     }
 
     public static void ChangeCapacity(int sc)
@@ -394,7 +388,6 @@ public class Control : MonoBehaviour {
             Train.Instance.CurrCapacity = 0;
         }
         control.Capacity.text = "Capacity: "+Train.Instance.CurrCapacity+" / "+Train.Instance.Capacity;
-        string curscene = Application.loadedLevelName;
     }
 
     public void PauseCall(bool on)
