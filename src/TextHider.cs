@@ -38,7 +38,7 @@ public class TextHider : MonoBehaviour {
 			// Alpha stays at 1 or above for waitTime seconds, then falls over one second; for
 			// example, with waitTime 5 it reaches 0 at 6 s, when the text is cleared.
 			float res = 1 - Time.time + lastTime + waitTime;
-			text.color = new Color(1, 1, 1, 1 - Time.time + lastTime + waitTime);
+			text.color = new Color(1, 1, 1, res);
 			if ( res <= 0){
 				text.text = string.Empty;
 				previous = string.Empty;

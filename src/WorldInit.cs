@@ -11,7 +11,7 @@ public class WorldInit : MonoBehaviour {
 		for (int i = 0; i < prefabs.Length; i++)
 		{
 			if(prefabs[i] != null){
-				GameObject inst = Instantiate(prefabs[i]) as GameObject;
+				GameObject inst = Instantiate(prefabs[i]);
 				inst.name = prefabs[i].name;
 			}
 		}
